@@ -1,4 +1,5 @@
 using Abp.Application.Services;
+using Abp.Runtime.Session;
 using Peltafen.Compliance.MultiTenancy;
 using Peltafen.Compliance.Authorization.Users;
 
@@ -12,5 +13,10 @@ namespace Peltafen.Compliance.Pyc.Application
         public TenantManager TenantManager { get; set; }
 
         public UserManager UserManager { get; set; }
+
+        protected async Task<int> GetTenantId()
+        {
+            return (await TenantManager.GetByIdAsync(AbpSession.GetTenantId())).Id;
+        }
     }
 }

@@ -1,0 +1,6 @@
+namespace Peltafen.Compliance.Documents;
+
+public class DocumentType : Entity<long>
+{
+    public virtual string Name { get; set; }
+}

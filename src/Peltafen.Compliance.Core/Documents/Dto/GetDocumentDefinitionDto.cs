@@ -1,0 +1,6 @@
+namespace Peltafen.Compliance.Documents.Dto;
+
+public class GetDocumentDefinitionDto
+{
+    public long DocumentDefinitionId { get; set; }
+}

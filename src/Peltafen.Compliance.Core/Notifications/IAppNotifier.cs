@@ -1,0 +1,8 @@
+using Abp.Notifications;
+
+namespace Peltafen.Compliance.Notifications;
+
+public interface IAppNotifier
+{
+    Task PycGroupNotiffy(long senderUserId, string message, PycGroupNotifyMessageDto data, NotificationSeverity severity, UserIdentifier[] users);
+}

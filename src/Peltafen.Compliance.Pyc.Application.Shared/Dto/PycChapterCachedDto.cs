@@ -1,0 +1,6 @@
+namespace Peltafen.Compliance.Pyc.Application.Shared.Dto;
+
+public class PycChapterCachedDto
+{
+    public long PycGroupId { get; set; }
+}
