@@ -292,6 +292,7 @@ namespace Peltafen.Compliance.Pyc.Application
 
             defFrom.MapTo(pycChapter.DocumentDefinitionCached);
             pycChapter.Activity = ActivityEnum.Activity.Published;
+            pycChapter.IsDraft = false;
 
             List<User> list;
 
@@ -305,6 +306,7 @@ namespace Peltafen.Compliance.Pyc.Application
                     pycUserChapter.PycChapter = pycChapter;
                     pycUserChapter.TenantId = (int)AbpSession.TenantId;
                     pycUserChapter.DocumentDefinitionId = pycChapter.DocumentDefinitionId;
+                    pycUserChapter.PycGroupId = pycChapter.PycGroupId;
                     pycUserChapter.UserId = user.Id;
                     var doc = await _documentManager.AddDocumentUserDocumentType(pycChapter.DocumentDefinitionId, null, user.Id, (int)AbpSession.TenantId);
 
@@ -322,7 +324,7 @@ namespace Peltafen.Compliance.Pyc.Application
                             userTest.IsCorrect = false;
                             userTest.QuestionText = testDef.QuestionText;
 
-                            var answers = await _documentManager.GetAnswersDefinition(pycChapter.DocumentDefinition.Id);
+                            var answers = await _documentManager.GetAnswersDefinition(testDef.Id);
 
                             foreach (var answerDef in answers)
                             {
@@ -341,6 +343,7 @@ namespace Peltafen.Compliance.Pyc.Application
                     await _documentManager.Publish(doc.DocumentId);
                 }
 
+                pycChapter.IsNew = false;
                 await _pycChapterRepository.UpdateAsync(pycChapter);
             }
 
@@ -355,6 +358,7 @@ namespace Peltafen.Compliance.Pyc.Application
         {
             var pycChapter = await _pycChapterRepository.GetAll()
                 .Include(x => x.PycGroup)
+                .Include(x => x.DocumentDefinition)
                 .FirstOrDefaultAsync(x => x.Id == input.PycChapterId);
 
             DocumentDefinition definition = null;

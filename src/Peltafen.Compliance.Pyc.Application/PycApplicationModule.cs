@@ -10,7 +10,7 @@ namespace Peltafen.Compliance.Pyc.Application
     {
         public override void PreInitialize()
         {
-            
+            Configuration.Modules.AbpAutoMapper().Configurators.Add(PycDtoMapper.CreateMappings);
         }
 
         public override void Initialize()
