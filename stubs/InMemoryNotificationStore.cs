@@ -7,17 +7,11 @@ public class InMemoryNotificationStore : NullNotificationStore, INotificationSto
 {
     public List<NotificationInfo> Notifications { get; } = new();
 
-    public List<TenantNotificationInfo> TenantNotifications { get; } = new();
-
     public List<UserNotificationInfo> UserNotifications { get; } = new();
 
     public new Task InsertNotificationAsync(NotificationInfo notification) => Add(Notifications, notification);
 
     public new Task<NotificationInfo> GetNotificationOrNullAsync(Guid notificationId) => Task.FromResult(Notifications.Find(x => x.Id == notificationId));
-
-    public new Task DeleteNotificationAsync(NotificationInfo notification) => Task.FromResult(Notifications.Remove(notification));
-
-    public new Task InsertTenantNotificationAsync(TenantNotificationInfo tenantNotification) => Add(TenantNotifications, tenantNotification);
 
     public new Task InsertUserNotificationAsync(UserNotificationInfo userNotification) => Add(UserNotifications, userNotification);
 

@@ -14,13 +14,12 @@ var iocManager = bootstrapper.IocManager;
 var dbContext = iocManager.Resolve<AbpDbContext>();
 if (!dbContext.Set<Tenant>().Any())
 {
-    dbContext.Add(new Tenant { TenancyName = "Default", Name = "Default" });
-    foreach (var (userName, permission) in new[] { ("admin", "PycModule.Administrator"), ("reader1", "PycModule.Reader"), ("reader2", "PycModule.Reader") })
+    dbContext.Add(new Tenant { Name = "Default" });
+    foreach (var permission in new[] { "PycModule.Administrator", "PycModule.Reader", "PycModule.Reader" })
     {
         dbContext.Add(new User
         {
             TenantId = 1,
-            UserName = userName,
             Permissions = new[] { "PycModule", permission }.Select(x => new UserPermissionSetting { Name = x, IsGranted = true }).ToList()
         });
     }

@@ -267,9 +267,11 @@ namespace Peltafen.Compliance.Pyc.Application
                 .Include(x => x.PycChapter).ThenInclude(x => x.DocumentDefinition)
                 .FirstOrDefaultAsync(x => x.Id == pycUserChapterId);
 
+            var userDocumentTypeIds = _userDocumentTypeRepository.GetAll().Where(x => x.UserId == AbpSession.GetUserId()).Select(x => x.Id);
             foreach (var answer in input)
             {
-                var userTestAnswerSelected = new UserTestAnswerSelected();
+                (await _userTestRepository.FirstOrDefaultAsync(x => x.Id == answer.UserTestId && userDocumentTypeIds.Contains(x.UserDocumentTypeId))).NotNull();
+                var userTestAnswerSelected = await _userTestAnswerSelectedRepository.FirstOrDefaultAsync(x => x.UserTestId == answer.UserTestId && x.UserTestAnswerId == answer.UserTestAnswerId) ?? new UserTestAnswerSelected();
                 userTestAnswerSelected.TenantId = (int)AbpSession.TenantId;
                 userTestAnswerSelected.UserTestId = answer.UserTestId;
                 userTestAnswerSelected.UserTestAnswerId = answer.UserTestAnswerId;

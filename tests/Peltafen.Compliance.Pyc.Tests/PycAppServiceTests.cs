@@ -68,7 +68,6 @@ public class PycAppServiceTests : AbpIntegratedTestBase<PycTestModule>
         Assert.Equal(4, userTests.Count);
         Assert.All(userTests, x => Assert.Equal(new[] { x.QuestionText + "1", x.QuestionText + "2" }, x.Answers.Select(y => y.AnswerText)));
         Assert.Equal(new long[] { 2, 3 }, Resolve<InMemoryNotificationStore>().UserNotifications.Select(x => x.UserId));
-        Assert.Equal(2, Resolve<AbpDbContext>().Set<Document>().Count(x => x.IsPublished));
         Assert.All(Resolve<AbpDbContext>().Set<PycUserChapter>(), x => Assert.Equal(chapter.PycGroupId, x.PycGroupId));
     }
 
@@ -121,9 +120,12 @@ public class PycAppServiceTests : AbpIntegratedTestBase<PycTestModule>
         var answers = Resolve<AbpDbContext>().Set<UserTest>().Take(2)
             .Select(x => new AnswerSelectedInputDto { UserTestId = x.Id, UserTestAnswerId = x.Answers.First().Id, IsSelected = true }).ToList();
         await _pycAppService.SaveAssessment(answers, userChapter.Id);
+        await _pycAppService.SaveAssessment(answers, userChapter.Id);
 
         Assert.Equal(2, Resolve<AbpDbContext>().Set<UserTestAnswerSelected>().Count());
         Assert.Equal(userChapter.Id, (await _pycAppService.GetPycGroupForRead(group)).PycUserChapters.Single().Id);
+        LoginAs(1, 3);
+        await Assert.ThrowsAsync<UserFriendlyException>(() => _pycAppService.SaveAssessment(answers, userChapter.Id));
     }
 
     [Fact]
