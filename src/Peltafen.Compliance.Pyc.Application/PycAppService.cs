@@ -352,7 +352,7 @@ namespace Peltafen.Compliance.Pyc.Application
             list = await UserManager.Users.Include(x => x.Permissions).Where(x => x.Permissions.Any(y => y.IsGranted && y.Name == "PycModule.Reader")).ToListAsync();
                 
             var pyc = await _pycGroupRepository.FirstOrDefaultAsync(pycChapter.PycGroupId);
-            await _appNotifier.PycGroupNotiffy(AbpSession.GetUserId(), "Reciente actualización en Compliance PyC." , new PycGroupNotifyMessageDto() { PycGroupId = (long)pycChapter.PycGroupId, PycGroupName = pyc.Name }, Abp.Notifications.NotificationSeverity.Info, list.Select(x => x.ToUserIdentifier()).ToArray());
+            await _appNotifier.PycGroupNotify(AbpSession.GetUserId(), "Reciente actualización en Compliance PyC." , new PycGroupNotifyMessageDto() { PycGroupId = (long)pycChapter.PycGroupId, PycGroupName = pyc.Name }, Abp.Notifications.NotificationSeverity.Info, list.Select(x => x.ToUserIdentifier()).ToArray());
         }
 
         [AbpAuthorize("PycModule.Administrator")]

@@ -6,7 +6,7 @@ public class AppNotifier : IAppNotifier, ITransientDependency
 {
     public INotificationPublisher NotificationPublisher { get; set; }
 
-    public Task PycGroupNotiffy(long senderUserId, string message, PycGroupNotifyMessageDto data, NotificationSeverity severity, UserIdentifier[] users)
+    public Task PycGroupNotify(long senderUserId, string message, PycGroupNotifyMessageDto data, NotificationSeverity severity, UserIdentifier[] users)
     {
         var notificationData = new MessageNotificationData(message);
         notificationData["PycGroupId"] = data.PycGroupId;

@@ -4,5 +4,5 @@ namespace Peltafen.Compliance.Notifications;
 
 public interface IAppNotifier
 {
-    Task PycGroupNotiffy(long senderUserId, string message, PycGroupNotifyMessageDto data, NotificationSeverity severity, UserIdentifier[] users);
+    Task PycGroupNotify(long senderUserId, string message, PycGroupNotifyMessageDto data, NotificationSeverity severity, UserIdentifier[] users);
 }
