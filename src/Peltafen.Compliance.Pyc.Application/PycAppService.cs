@@ -210,7 +210,7 @@ namespace Peltafen.Compliance.Pyc.Application
 
             if(input.Id == null)
             {
-                var pycGroup = await _pycGroupRepository.GetAsync((long)input.PycChapter.PycGroupId);
+                var pycGroup = await _pycGroupRepository.GetAsync(input.PycChapter.PycGroupId);
                 pycGroup.NotNull();
                 var documentType = await _documentManager.GetDocumentType((int)input.PycChapter.DocumentTypeId);
                 documentType.NotNull();
@@ -352,7 +352,7 @@ namespace Peltafen.Compliance.Pyc.Application
             list = await UserManager.Users.Include(x => x.Permissions).Where(x => x.Permissions.Any(y => y.IsGranted && y.Name == "PycModule.Reader")).ToListAsync();
                 
             var pyc = await _pycGroupRepository.FirstOrDefaultAsync(pycChapter.PycGroupId);
-            await _appNotifier.PycGroupNotify(AbpSession.GetUserId(), "Reciente actualización en Compliance PyC." , new PycGroupNotifyMessageDto() { PycGroupId = (long)pycChapter.PycGroupId, PycGroupName = pyc.Name }, Abp.Notifications.NotificationSeverity.Info, list.Select(x => x.ToUserIdentifier()).ToArray());
+            await _appNotifier.PycGroupNotify(AbpSession.GetUserId(), "Reciente actualización en Compliance PyC." , new PycGroupNotifyMessageDto() { PycGroupId = pycChapter.PycGroupId, PycGroupName = pyc.Name }, Abp.Notifications.NotificationSeverity.Info, list.Select(x => x.ToUserIdentifier()).ToArray());
         }
 
         [AbpAuthorize("PycModule.Administrator")]
