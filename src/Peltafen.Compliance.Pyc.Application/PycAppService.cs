@@ -107,22 +107,22 @@ namespace Peltafen.Compliance.Pyc.Application
             {
                 var dtoPyc = dto.FirstOrDefault(x => x.Id == pyc.Id);
 
-                var UserChapters = await _pycUserChapterRepository.GetAll().Include(x => x.PycChapter).ThenInclude(x => x.PycGroup)
+                var userChapters = await _pycUserChapterRepository.GetAll().Include(x => x.PycChapter).ThenInclude(x => x.PycGroup)
                   .Where(x => x.PycChapter.Activity == ActivityEnum.Activity.Published && !x.PycChapter.IsDeleted)
                   .Where(x => x.PycChapter.PycGroup.Id == pyc.Id)
                   .Where(x => x.UserId == AbpSession.GetUserId())
                   .OrderBy(x => x.PycChapter.ChapterNumber)
                   .ToListAsync();
 
-                if (UserChapters?.Count > 0)
+                if (userChapters?.Count > 0)
                 {
-                    dtoPyc.CantChapters = UserChapters.Count();
-                    dtoPyc.PycUserChapters = UserChapters.MapTo<List<PycUserChapterDto>>();
+                    dtoPyc.CantChapters = userChapters.Count();
+                    dtoPyc.PycUserChapters = userChapters.MapTo<List<PycUserChapterDto>>();
 
-                    foreach (var userChapters in UserChapters)
+                    foreach (var userChapter in userChapters)
                     {
-                        var dtoChapter = dtoPyc.PycUserChapters.FirstOrDefault(x => x.Id == userChapters.Id);
-                        var doc = await _documentManager.GetDefinitionWithDocumentActivity(userChapters.PycChapter.DocumentDefinitionId, AbpSession.GetUserId(), false);
+                        var dtoChapter = dtoPyc.PycUserChapters.FirstOrDefault(x => x.Id == userChapter.Id);
+                        var doc = await _documentManager.GetDefinitionWithDocumentActivity(userChapter.PycChapter.DocumentDefinitionId, AbpSession.GetUserId(), false);
                         dtoChapter.DocumentDefinitionDto = doc.MapTo<DocumentDefinitionDto>();
                     }
                 }
@@ -145,19 +145,19 @@ namespace Peltafen.Compliance.Pyc.Application
 
             var dto = pycGroup.MapTo<PycGroupForReadDto>();
 
-            var UserChapters = await _pycUserChapterRepository.GetAll()
+            var userChapters = await _pycUserChapterRepository.GetAll()
                 .Include(x => x.PycChapter).ThenInclude(y => y.PycGroup)
                 .Where(x => x.PycChapter.PycGroup.Id == pycGroup.Id && !x.PycChapter.IsDeleted && x.UserId == AbpSession.GetUserId()).ToListAsync();
 
-            if (UserChapters?.Count > 0)
+            if (userChapters?.Count > 0)
             {
-                dto.CantChapters = UserChapters.Count();
-                dto.PycUserChapters = UserChapters.MapTo<List<PycUserChapterDto>>();
+                dto.CantChapters = userChapters.Count();
+                dto.PycUserChapters = userChapters.MapTo<List<PycUserChapterDto>>();
 
-                foreach (var userChapters in UserChapters)
+                foreach (var userChapter in userChapters)
                 {
-                    var dtoChapter = dto.PycUserChapters.FirstOrDefault(x => x.Id == userChapters.Id);
-                    var doc = await _documentManager.GetDefinitionWithDocumentActivity(userChapters.PycChapter.DocumentDefinitionId, AbpSession.GetUserId(), false);
+                    var dtoChapter = dto.PycUserChapters.FirstOrDefault(x => x.Id == userChapter.Id);
+                    var doc = await _documentManager.GetDefinitionWithDocumentActivity(userChapter.PycChapter.DocumentDefinitionId, AbpSession.GetUserId(), false);
 
                     dtoChapter.DocumentDefinitionDto = doc.MapTo<DocumentDefinitionDto>();
                 }
@@ -255,9 +255,9 @@ namespace Peltafen.Compliance.Pyc.Application
             var list = await users.ToListAsync();
 
             var allUsers = list.MapTo<List<UserDocumentTypeDto>>();
-            var userChapterDtos = allUsers.PageBy(input).ToList();
+            var userDtos = allUsers.PageBy(input).ToList();
 
-            return new PagedResultDto<UserDocumentTypeDto>(count, userChapterDtos);
+            return new PagedResultDto<UserDocumentTypeDto>(count, userDtos);
         }
 
         [AbpAuthorize("PycModule.Reader")]

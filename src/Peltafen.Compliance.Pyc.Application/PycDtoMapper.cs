@@ -8,23 +8,23 @@ namespace Peltafen.Compliance.Pyc.Application
     {
         public static void CreateMappings(IMapperConfigurationExpression configuration)
         {
-            var pycGroup1 = configuration.CreateMap<PycGroup, PycGroupDto>();
-            pycGroup1.ForMember(dto => dto.Id, options => options.MapFrom(x => x.Id));
-            pycGroup1.ReverseMap();
+            var pycGroup = configuration.CreateMap<PycGroup, PycGroupDto>();
+            pycGroup.ForMember(dto => dto.Id, options => options.MapFrom(x => x.Id));
+            pycGroup.ReverseMap();
 
-            var pycGroup2 = configuration.CreateMap<PycGroup, PycGroupForReadDto>();
-            pycGroup2.ForMember(dto => dto.Id, options => options.MapFrom(x => x.Id));
-            pycGroup2.ReverseMap();
+            var pycGroupForRead = configuration.CreateMap<PycGroup, PycGroupForReadDto>();
+            pycGroupForRead.ForMember(dto => dto.Id, options => options.MapFrom(x => x.Id));
+            pycGroupForRead.ReverseMap();
 
-            var pycChapter1 = configuration.CreateMap<PycChapter, PycChapterDto>();
-            pycChapter1.ForMember(dto => dto.Id, options => options.MapFrom(x => x.Id));
-            pycChapter1.ForMember(dto => dto.DocumentDefinitionId, options => options.MapFrom(x => x.DocumentDefinitionId));
-            pycChapter1.ForMember(dto => dto.PycGroupId, options => options.MapFrom(x => x.PycGroupId));
-            pycChapter1.ReverseMap();
+            var pycChapter = configuration.CreateMap<PycChapter, PycChapterDto>();
+            pycChapter.ForMember(dto => dto.Id, options => options.MapFrom(x => x.Id));
+            pycChapter.ForMember(dto => dto.DocumentDefinitionId, options => options.MapFrom(x => x.DocumentDefinitionId));
+            pycChapter.ForMember(dto => dto.PycGroupId, options => options.MapFrom(x => x.PycGroupId));
+            pycChapter.ReverseMap();
 
-            var pycChapter2 = configuration.CreateMap<PycChapter, PycChapterCachedDto>();
-            pycChapter2.ForMember(dto => dto.PycGroupId, options => options.MapFrom(x => x.PycGroupId));
-            pycChapter2.ReverseMap();
+            var pycChapterCached = configuration.CreateMap<PycChapter, PycChapterCachedDto>();
+            pycChapterCached.ForMember(dto => dto.PycGroupId, options => options.MapFrom(x => x.PycGroupId));
+            pycChapterCached.ReverseMap();
 
             var pycUserChapter = configuration.CreateMap<PycUserChapter, PycUserChapterDto>();
             pycUserChapter.ForMember(dto => dto.Id, options => options.MapFrom(x => x.Id));
