@@ -314,12 +314,11 @@ namespace Peltafen.Compliance.Pyc.Application
 
                     if (doc.DocumentType.Id == 2)
                     {
-                        UserTest userTest = null;
                         var tests = await _documentManager.GetTestsDefinition(pycChapter.DocumentDefinition.Id);
 
                         foreach (var testDef in tests)
                         {
-                            userTest = new UserTest();
+                            var userTest = new UserTest();
                             userTest.TenantId = (int)AbpSession.TenantId;
                             userTest.UserDocumentTypeId = doc.UserDocumentTypeId;
                             userTest.DocumentTestQuestionDefinitionId = testDef.Id;
